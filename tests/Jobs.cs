@@ -70,6 +70,7 @@ public class Jobs
         Assert.Equal(y, player.position.y);
         Run(1, "w", "left ctrl");
         Assert.True(player.position.y < y);
+        Assert.Equal(45, player.eulerAngles.x, 0.5);
         Run(0.1f, "f");
         Assert.False(animator.GetBool("isFlying"));
         Run(2);

@@ -188,7 +188,7 @@ public class ThirdPersonMovement : MonoBehaviour
             transform.rotation = Quaternion.Euler(xAngle, yAngle, 0f);
         }
 
-        if (!Input.GetButton("Jump") || (!Input.GetKey(KeyCode.LeftControl) && isFlying == false))
+        if ((!Input.GetButton("Jump") || !Input.GetKey(KeyCode.LeftControl)) && isFlying == false)
         {
             float angle = Mathf.SmoothDampAngle(transform.eulerAngles.x, 0f, ref turnSmoothVelocityX, turnSmoothTimeX);
             xAngle = angle;
