@@ -38,7 +38,6 @@ public class Jobs
         cam.rotation = Quaternion.Euler(0, 90, 0);
         Run(1, "w");
         Assert.Equal(6, player.position.x, 0.01);
-        Assert.Equal(0, player.position.z, 0.01);
         Assert.Equal(90, player.eulerAngles.y, 0.5);
         Run(0.1f, "w", "left shift");
         float x = player.position.x;

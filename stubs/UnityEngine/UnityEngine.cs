@@ -75,7 +75,7 @@ public static class Input
     public static bool GetButtonUp(string button) => Up(Key(button));
 }
 
-public enum CursorLockMode { None, Locked }
+public enum CursorLockMode { Locked }
 
 public static class Cursor
 {
@@ -87,7 +87,6 @@ public static class Debug
     public static void Log(object message) => Console.WriteLine(message);
 }
 
-[AttributeUsage(AttributeTargets.Field)]
 public class SerializeField : Attribute { }
 
 public class GameObject
