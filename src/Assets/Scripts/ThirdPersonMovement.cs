@@ -148,8 +148,7 @@ public class ThirdPersonMovement : MonoBehaviour
         if (Input.GetButton("Jump") && isFlying == true)
         {
             playerVelocity.y += acendDecend * Time.deltaTime;
-            float angle = Mathf.SmoothDampAngle(transform.eulerAngles.x, -45f, ref turnSmoothVelocityX, turnSmoothTimeX);
-            xAngle = angle;
+            xAngle = Mathf.SmoothDampAngle(transform.eulerAngles.x, -45f, ref turnSmoothVelocityX, turnSmoothTimeX);
         }
 
         //If stopped moving up, stop moving
@@ -170,8 +169,7 @@ public class ThirdPersonMovement : MonoBehaviour
         {
 
             playerVelocity.y -= acendDecend * Time.deltaTime;
-            float angle = Mathf.SmoothDampAngle(transform.eulerAngles.x, 45f, ref turnSmoothVelocityX, turnSmoothTimeX);
-            xAngle = angle;
+            xAngle = Mathf.SmoothDampAngle(transform.eulerAngles.x, 45f, ref turnSmoothVelocityX, turnSmoothTimeX);
         }
 
         //If stop moving down, stop moving
@@ -183,15 +181,13 @@ public class ThirdPersonMovement : MonoBehaviour
         //If is flying, but not moving up or down, level out
         if (!Input.GetButton("Jump") && !Input.GetKey(KeyCode.LeftControl) && isFlying == true)
         {
-            float angle = Mathf.SmoothDampAngle(transform.eulerAngles.x, 0f, ref turnSmoothVelocityX, turnSmoothTimeX);
-            xAngle = angle;
+            xAngle = Mathf.SmoothDampAngle(transform.eulerAngles.x, 0f, ref turnSmoothVelocityX, turnSmoothTimeX);
             transform.rotation = Quaternion.Euler(xAngle, yAngle, 0f);
         }
 
         if ((!Input.GetButton("Jump") || !Input.GetKey(KeyCode.LeftControl)) && isFlying == false)
         {
-            float angle = Mathf.SmoothDampAngle(transform.eulerAngles.x, 0f, ref turnSmoothVelocityX, turnSmoothTimeX);
-            xAngle = angle;
+            xAngle = Mathf.SmoothDampAngle(transform.eulerAngles.x, 0f, ref turnSmoothVelocityX, turnSmoothTimeX);
             transform.rotation = Quaternion.Euler(xAngle, yAngle, 0f);
         }
 
